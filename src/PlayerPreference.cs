@@ -1,0 +1,35 @@
+using UnityEngine;
+
+namespace miritra.doll
+{
+	/// <summary>
+	/// The player's stored profile, kept by PlayerPrefs.
+	/// </summary>
+	public class PlayerPreference
+	{
+		public static int GetInt(string key, int defaultValue)
+		{
+			return PlayerPrefs.GetInt(key, defaultValue);
+		}
+		
+		public static void SetInt(string key, int value)
+		{
+			PlayerPrefs.SetInt(key, value);
+		}
+		
+		public static string GetString(string key, string defaultValue)
+		{
+			return PlayerPrefs.GetString(key, defaultValue);
+		}
+		
+		public static void SetString(string key, string value)
+		{
+			PlayerPrefs.SetString(key, value);
+		}
+		
+		public static void Save()
+		{
+			PlayerPrefs.Save();
+		}
+	}
+}
