@@ -149,24 +149,35 @@ public class GameTests
 	}
 
 	[Fact]
-	public void shotHitsTheNearestDollOnItsLineWithinReach()
+	public void shotHitsOnlyTheNearestDollOnItsLineWithinReach()
 	{
-		Host.build();
-		play("tap FirstPanel.onPlay", "down joyStick 0 0", "drag joyStick 40 0", "up joyStick 40 0");
-		List<Personer> d = dolls();
-		foreach (Personer p in d)
+		startRound();
+		play("down joyStick 0 0", "drag joyStick 40 0", "up joyStick 40 0");
+		List<Personer> d = dolls().ToList();
+		// None dies between the shots; the two placed beside the player have three bloods.
+		void place(float x1, float y1, float x2, float y2)
 		{
-			p.transform.position = new Vector3(70, 50, Global.playerZ);
-			p.bloods = 3;
+			foreach (Personer p in d)
+			{
+				p.transform.position = new Vector3(70, 50, Global.playerZ);
+				p.bloods = 100;
+			}
+			d[0].transform.position = new Vector3(10, 10, Global.playerZ);
+			d[1].transform.position = new Vector3(x1, y1, Global.playerZ);
+			d[2].transform.position = new Vector3(x2, y2, Global.playerZ);
+			d[1].bloods = d[2].bloods = 3;
 		}
-		d[0].transform.position = new Vector3(10, 10, Global.playerZ);
-		d[1].transform.position = new Vector3(14.6f, 10, Global.playerZ);
-		d[2].transform.position = new Vector3(12, 10.8f, Global.playerZ);
-		d[3].transform.position = new Vector3(13, 10.3f, Global.playerZ);
-		d[4].transform.position = new Vector3(11, 10, Global.playerZ);
 		// The button itself, so that no frame lets the computer dolls shoot too.
-		all<GamePanel>()[0].shootButton.GetComponent<VButton>().OnPointerDown(new UnityEngine.EventSystems.PointerEventData());
-		Assert.Equal(new[] { 3, 3, 3, 2 }, d.Skip(1).Take(4).Select(p => p.bloods));
+		VButton button = all<GamePanel>()[0].shootButton.GetComponent<VButton>();
+		UnityEngine.EventSystems.PointerEventData finger = new UnityEngine.EventSystems.PointerEventData();
+		place(14.6f, 10, 12, 10.8f);
+		button.OnPointerDown(finger);
+		button.OnPointerUp(finger);
+		Assert.Equal(new[] { 3, 3 }, d.Skip(1).Take(2).Select(p => p.bloods));
+		play("wait 0.6");
+		place(13, 10.3f, 11, 10);
+		button.OnPointerDown(finger);
+		Assert.Equal(new[] { 3, 2 }, d.Skip(1).Take(2).Select(p => p.bloods));
 	}
 
 	/// <summary>Plays from the main panel until a doll beside the player, which has 50 gems and 2 kills, shoots it.</summary>
