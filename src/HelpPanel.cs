@@ -61,6 +61,8 @@ namespace miritra.doll
 			_clip1OriLocalPosition = clip1.transform.localPosition;
 			_doll2OriLocalPosition = doll2.transform.localPosition;
 			_clip2OriLocalPosition = clip2.transform.localPosition;
+			_direction1 = gemPosition(GemColor.BLUE, 0) - doll1.transform.localPosition;
+			_angle1 = Util.angle2D(_direction1);
 
             _partclesTarget = new List<Vector3>();
             // Targets are read by the same index as partcles in partclesMove, so partcles must

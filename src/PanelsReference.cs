@@ -77,7 +77,7 @@ namespace miritra.doll
 		}
 		
 		/// <summary>
-		/// HelpPanel.Awake leaves the walk direction zero; reset() sets it and starts the demo.
+		/// reset() sets the demo's gems, grabbers and sparkles to their start.
 		/// </summary>
 		public void openHelpPanel()
 		{

@@ -269,6 +269,8 @@ namespace miritra.doll
 		/// </summary>
 		public void onMessageRecive(string obj)
 		{
+			if (_buttonState == ButtonState.Disabled) return;
+			
 			if(obj.Equals("speedupDisabled"))
 			{
 				if (_buttonState != ButtonState.Disabled)

@@ -93,6 +93,11 @@ public class GameTests
 			if ((int)state.GetValue(help) != states.Last()) states.Add((int)state.GetValue(help));
 		}
 		Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6, 7, 0 }, states);
+		// A panel that reset() has not touched walks to blue gem 0 too.
+		HelpPanel fresh = Object.Instantiate(PanelsReference.Instance.helpPanel, help.transform.parent).GetComponent<HelpPanel>();
+		play("wait 1");
+		Assert.NotEqual(0, (int)state.GetValue(fresh));
+		Object.Destroy(fresh.gameObject);
 		Assert.StartsWith("panels: FirstPanel\n", play("tap HelpPanel.onCloseButton", "show"));
 		PlayerPrefs.SetInt("First", 1);
 		play("tap FirstPanel.onHelp", "tap HelpPanel.onCloseButton");
@@ -141,6 +146,9 @@ public class GameTests
 		Assert.InRange(game.progressBar.GetComponent<VProgressBar>().bar.fillAmount, 0.6f, 0.7f);
 		VButton speedup = game.speedupButton.GetComponent<VButton>();
 		play("wait 2.1");
+		// Only SetDisabled(false) brings a disabled button back, not a shot's messages.
+		speedup.onMessageRecive("shooting");
+		speedup.onMessageRecive("shootIdle");
 		Assert.Equal(VButton.ButtonState.Disabled, speedup.buttonState);
 		play("up speedupButton 0 0", "up joyStick 0 0", "wait 9.5");
 		Assert.Equal(VButton.ButtonState.Disabled, speedup.buttonState);
