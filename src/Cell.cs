@@ -49,7 +49,7 @@ namespace miritra.doll
 		{
 			_id = id;
 			// Ids beyond the sprite count wrap around the list.
-			dollImage.GetComponent<Image>().sprite = dollSpriteList[_id % (dollSpriteList.ToArray().Length)];
+			dollImage.GetComponent<Image>().sprite = dollSpriteList[_id % dollSpriteList.Count];
 			int price = SkinsPanel.getPrice(_id);
 			priceLabel.text = price.ToString();
 			onReset(price);

@@ -83,7 +83,7 @@ namespace miritra.doll
             _partclesScale = new List<Vector3>();
             // Inspector scales are saved here so the particles can be shrunk while moving and
             // restored by reset().
-            for (int i = 0; i < partcles.ToArray().Length; i++)
+            for (int i = 0; i < partcles.Count; i++)
             {
                 _partclesScale.Add(partcles[i].GetComponent<RectTransform>().localScale);
             }
@@ -93,7 +93,7 @@ namespace miritra.doll
 			// Each red gem's home position is recorded before it is moved, so state 4 has
 			// somewhere to fly it back to. All red gems start stacked on blue gem 3 and spread out
 			// from that spot.
-			for (int i = 0; i<redGemStones.ToArray().Length; i++)
+			for (int i = 0; i<redGemStones.Count; i++)
 			{
 				_redGemPosition.Add(gemPosition(GemColor.RED, i));
 				redGemStones[i].transform.localPosition = gemPosition(GemColor.BLUE, 3);
@@ -123,7 +123,7 @@ namespace miritra.doll
 			
 			// Only the entry whose index equals _state does anything on a given frame. The loop
 			// just picks out the active blue gem.
-			for (int i = 0; i<blueGemStones.ToArray().Length; i++)
+			for (int i = 0; i<blueGemStones.Count; i++)
 			{
 				if (_state == i)
 				{
@@ -197,7 +197,7 @@ namespace miritra.doll
 						_isConcurrent = false;
 						doll1.SetActive(false);
 						blueGemStones[3].SetActive(false);
-						for (int i = 0; i<redGemStones.ToArray().Length; i++)
+						for (int i = 0; i<redGemStones.Count; i++)
 						{
 							redGemStones[i].SetActive(true);
 						}
@@ -215,7 +215,7 @@ namespace miritra.doll
 					clip2.transform.localPosition = clip2.transform.localPosition - clip2.transform.localPosition.normalized * 100 * Global.moveSpeed * Time.deltaTime;
 					line2.GetComponent<RectTransform>().sizeDelta = new Vector2(line2.GetComponent<RectTransform>().sizeDelta.x - _direction2.normalized.magnitude * 100 * Global.moveSpeed * Time.deltaTime, 6);
 				
-					for (int i = 0; i<redGemStones.ToArray().Length; i++)
+					for (int i = 0; i<redGemStones.Count; i++)
 					{
                         // Each frame a red gem closes 15 * deltaTime of the remaining gap. At
                         // deltaTime 0.016 that is about 24%, which gives an ease-out.
@@ -258,7 +258,7 @@ namespace miritra.doll
 						_direction2 = gemPosition(GemColor.BLUE, 1) -  doll2.transform.localPosition;
 						_angle2 = Util.angle2D(_direction2);
 
-						for (int i = 0; i < partcles.ToArray().Length; i++)
+						for (int i = 0; i < partcles.Count; i++)
                         {
                             partcles[i].SetActive(true);
                         }
@@ -307,7 +307,7 @@ namespace miritra.doll
             // The time adds up across states 6 and 7 and is only zeroed in reset(). After 0.8
             // seconds the sparkles hide even if the clip is still moving.
             _deltaTime += Time.deltaTime;
-            for (int i = 0; i < partcles.ToArray().Length; i++)
+            for (int i = 0; i < partcles.Count; i++)
             {
                 if (_deltaTime <= 0.8f)
                 {
@@ -334,11 +334,11 @@ namespace miritra.doll
 				line2.GetComponent<RectTransform>().sizeDelta = new Vector2(1, 1);
 				doll1.SetActive(true);
 				doll2.SetActive(false);
-				for (int i = 0; i<blueGemStones.ToArray().Length; i++)
+				for (int i = 0; i<blueGemStones.Count; i++)
 				{
 					blueGemStones[i].SetActive(true);
 				}
-				for (int i = 0; i<redGemStones.ToArray().Length; i++)
+				for (int i = 0; i<redGemStones.Count; i++)
 				{
 					redGemStones[i].SetActive(false);
 					// This restores the stacked start that Awake sets up, so each loop spreads the
@@ -352,7 +352,7 @@ namespace miritra.doll
 				_state = 0;
 				_deltaTime = 0.0f;
 			
-                for (int i = 0; i < partcles.ToArray().Length; i++) {
+                for (int i = 0; i < partcles.Count; i++) {
                     partcles[i].GetComponent<RectTransform>().localScale = _partclesScale[i];
                     partcles[i].transform.localPosition = blueGemStones[3].transform.localPosition;
                     partcles[i].SetActive(false);
