@@ -165,7 +165,7 @@ namespace miritra.doll
 			{
 				_gamePanel.shootButton.GetComponent<VButton>().onMessageRecive("shooting");
 			}
-			Vector2 facing = new Vector2(Mathf.Cos(_rotation / 57.29578f), Mathf.Sin(_rotation / 57.29578f));
+			Vector2 facing = new Vector2(Mathf.Cos(_rotation / Mathf.Rad2Deg), Mathf.Sin(_rotation / Mathf.Rad2Deg));
 			Personer target = null;
 			float best = float.MaxValue;
 			foreach (Personer p in _manager.personers)

@@ -23,7 +23,7 @@ namespace miritra.doll
 		/// </summary>
 		public static float angle2D(Vector3 direction)
 		{
-			return Mathf.Atan2(direction.y, direction.x) * 57.29578f;
+			return Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
 		}
 	}
 }

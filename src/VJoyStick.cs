@@ -53,7 +53,7 @@ namespace miritra.doll
 				// strength.
 				InputDirection = InputDirection.magnitude > 1 ? InputDirection.normalized : InputDirection;
 				// Angle of the thumb in degrees, from -180 to 180, with 0 pointing right.
-				InputRotation = Mathf.Atan2(thumb.localPosition.y, thumb.localPosition.x) * 57.29578f;
+				InputRotation = Mathf.Atan2(thumb.localPosition.y, thumb.localPosition.x) * Mathf.Rad2Deg;
 				EvenDelegateHandler(InputDirection, InputRotation);
 			}
 		}

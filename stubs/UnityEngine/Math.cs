@@ -124,6 +124,7 @@ namespace UnityEngine
 	{
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 		public static float Clamp01(float value) { return Clamp(value, 0, 1); }
+		public const float Rad2Deg = 57.29578f;
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
