@@ -58,12 +58,12 @@ namespace miritra.doll
 			if (_isScale)
 			{
 				scale = Mathf.Clamp(scaleButton.transform.localScale.x + 0.2f * Time.deltaTime, 1, 1.1f);
-				_isScale = scale >= 1.1f ? false : true;
+				_isScale = scale < 1.1f;
 			}
 			else
 			{
 				scale = Mathf.Clamp(scaleButton.transform.localScale.x - 0.2f * Time.deltaTime, 1, 1.1f);
-				_isScale = scale <= 1 ? true : false;
+				_isScale = scale <= 1;
 			}
 			scaleButton.transform.localScale = new Vector3(scale, scale, 1);
 		}
