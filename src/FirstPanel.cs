@@ -15,7 +15,7 @@ namespace miritra.doll
 			_isScale = false;
 		}
 		
-		void Stat()
+		void Start()
 		{
 		}
 	
