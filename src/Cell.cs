@@ -11,7 +11,7 @@ namespace miritra.doll
 	/// </summary>
 	public class Cell : MonoBehaviour
 	{
-		public UnityAction<string,int> EvenDelegateHandler;
+		public UnityAction<string,int> EventDelegateHandler;
 		
 		public List<Sprite> dollSpriteList;
 		
@@ -131,9 +131,9 @@ namespace miritra.doll
 			
 			setEquip(true);
 			
-			if (EvenDelegateHandler != null)
+			if (EventDelegateHandler != null)
 			{
-				EvenDelegateHandler("view", _id);
+				EventDelegateHandler("view", _id);
 			}
 		}
 		
@@ -148,9 +148,9 @@ namespace miritra.doll
 			{
 				setConfirm();
 				
-				if (EvenDelegateHandler != null)
+				if (EventDelegateHandler != null)
 				{
-					EvenDelegateHandler("view", _id);
+					EventDelegateHandler("view", _id);
 				}	
 			}	
 		}
@@ -168,9 +168,9 @@ namespace miritra.doll
 				PlayerPreference.SetString("UnlockSkin", skins);
 			}	
 			
-			if (EvenDelegateHandler != null)
+			if (EventDelegateHandler != null)
 			{
-				EvenDelegateHandler("gold", _id);
+				EventDelegateHandler("gold", _id);
 			}
 			
 			// After buying, the skin is owned but not equipped.

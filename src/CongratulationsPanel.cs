@@ -74,7 +74,7 @@ namespace miritra.doll
 		/// </summary>
 		public void onLoad(int gem, int kills, int bonus)
 		{
-			int gemGold = gem * Global.shitConversionRate;
+			int gemGold = gem * Global.gemConversionRate;
 			scoreInfo0.text = "Gem   :" + gem;
 			scoreInfo2.text = string.Empty + gemGold;
 

@@ -31,7 +31,7 @@ namespace miritra.doll
 		/// <summary>
 		/// Gold per collected gem, per kill and per bonus point on the reward screen.
 		/// </summary>
-		public static int shitConversionRate = 1;
+		public static int gemConversionRate = 1;
 		public static int personerConversionRate = 20;
 		public static int bonusConversionRate = 10;
 	}

@@ -21,7 +21,7 @@ namespace miritra.doll
 		{
 			int start = ori;
 			// About ten steps, at least 1 each. For example 0 to 250 steps by 25.
-			int foot = (ne - ori) < 10 ? 1 : (ne - ori) / 10;
+			int step = (ne - ori) < 10 ? 1 : (ne - ori) / 10;
 			
 			while (start <= ne)
 			{
@@ -34,7 +34,7 @@ namespace miritra.doll
 				
 				// The last step is clamped to the target. After writing the target the loop ends,
 				// since start then exceeds ne.
-				start = Mathf.Min(start + foot, ne);	
+				start = Mathf.Min(start + step, ne);	
 				label.text = string.Empty + start;
 				yield return null;
 			}

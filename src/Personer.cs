@@ -41,7 +41,7 @@ namespace miritra.doll
 				_direction = new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), 0).normalized;
 				return;
 			}
-			gamePanel.joyStick.GetComponent<VJoyStick>().EvenDelegateHandler = onJoyStick;
+			gamePanel.joyStick.GetComponent<VJoyStick>().EventDelegateHandler = onJoyStick;
 			gamePanel.speedupButton.GetComponent<VButton>().onPressedValue.AddListener(onSpeedup);
 			VButton shootButton = gamePanel.shootButton.GetComponent<VButton>();
 			shootButton.onDownValue.AddListener(onShoot);

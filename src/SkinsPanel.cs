@@ -49,7 +49,7 @@ namespace miritra.doll
 			foreach (int id in prices.Keys)
 			{
 				Cell c = Instantiate(cell, content.transform).GetComponent<Cell>();
-				c.EvenDelegateHandler = onCellEvent;
+				c.EventDelegateHandler = onCellEvent;
 				c.onLoad(id);
 				_cells[id] = c;
 			}

@@ -7,7 +7,7 @@ namespace miritra.doll
 {
 	public class VJoyStick : MonoBehaviour , IDragHandler, IPointerUpHandler, IPointerDownHandler
 	{
-		public UnityAction<Vector3,float> EvenDelegateHandler;
+		public UnityAction<Vector3,float> EventDelegateHandler;
 		
 		private RectTransform recttransform;
 		private RectTransform thumb;
@@ -46,7 +46,7 @@ namespace miritra.doll
 			}
 			thumb.anchoredPosition = delta;
 			
-			if (EvenDelegateHandler != null)
+			if (EventDelegateHandler != null)
 			{
 				InputDirection = new Vector3(delta.x, delta.y, 0);
 				// Any offset above one pixel becomes a unit vector, so direction carries no
@@ -54,7 +54,7 @@ namespace miritra.doll
 				InputDirection = InputDirection.magnitude > 1 ? InputDirection.normalized : InputDirection;
 				// Angle of the thumb in degrees, from -180 to 180, with 0 pointing right.
 				InputRotation = Mathf.Atan2(thumb.localPosition.y, thumb.localPosition.x) * Mathf.Rad2Deg;
-				EvenDelegateHandler(InputDirection, InputRotation);
+				EventDelegateHandler(InputDirection, InputRotation);
 			}
 		}
 		
@@ -67,10 +67,10 @@ namespace miritra.doll
 		public void OnPointerUp(PointerEventData ped)
 		{
 			reset();
-			if (EvenDelegateHandler!= null)
+			if (EventDelegateHandler!= null)
 			{
 				// Sends zero movement but keeps the last angle, so facing survives release.
-				EvenDelegateHandler(Vector3.zero, InputRotation);
+				EventDelegateHandler(Vector3.zero, InputRotation);
 			}
 		}
 		
